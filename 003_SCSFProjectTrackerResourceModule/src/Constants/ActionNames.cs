@@ -1,0 +1,17 @@
+using SCSFProjectTracker.Infrastructure.Interface.Constants;
+namespace SCSFProjectTracker.ResourceModule.Constants
+{
+    /// <summary>
+    /// Action names checked through the action catalog; they must match the names the resource
+    /// action condition handles.
+    /// </summary>
+    public class ActionNames
+    {
+        /// <summary>
+        /// Also used as the item key for the Edit menu entry in the work item.
+        /// </summary>
+        public const string NewResource = "NewResource";
+        public const string EditResource = "EditResource";
+        public const string DeleteResource = "DeleteResource";
+    }
+}
