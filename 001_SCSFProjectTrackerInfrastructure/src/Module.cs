@@ -5,6 +5,8 @@ namespace SCSFProjectTracker.Infrastructure.Module
 {
     public partial class Module : ModuleInit
     {
+        private WorkItem _rootWorkItem;
+
         public Module(WorkItem rootWorkItem)
             : base()
         {
