@@ -16,16 +16,13 @@ namespace Csla
         /// <summary>Creates a T and runs its DataPortal_Fetch(criteria).</summary>
         public static T Fetch<T>(object criteria)
         {
-            T target = (T)Activator.CreateInstance(typeof(T), true);
-            Run(() => typeof(T).GetMethod("DataPortal_Fetch", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, new[] { criteria }));
-            return target;
+            return CreateAndRun<T>("DataPortal_Fetch", criteria);
         }
 
         /// <summary>Creates a T and runs its DataPortal_Delete(criteria).</summary>
         public static void Delete<T>(object criteria)
         {
-            T target = (T)Activator.CreateInstance(typeof(T), true);
-            Run(() => typeof(T).GetMethod("DataPortal_Delete", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, new[] { criteria }));
+            CreateAndRun<T>("DataPortal_Delete", criteria);
         }
 
         /// <summary>Inserts a new object or updates a fetched one, then marks it unchanged.</summary>
@@ -37,13 +34,19 @@ namespace Csla
                     target.DataPortal_Insert();
                 else
                     target.DataPortal_Update();
-                return null;
             });
             target.MarkOld();
             return target;
         }
 
-        private static void Run(Func<object> access)
+        private static T CreateAndRun<T>(string method, object criteria)
+        {
+            T target = (T)Activator.CreateInstance(typeof(T), true);
+            Run(() => typeof(T).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, new[] { criteria }));
+            return target;
+        }
+
+        private static void Run(Action access)
         {
             try
             {
