@@ -69,6 +69,9 @@ namespace ProjectTracker.Library
         /// <summary>True when the user may edit projects.</summary>
         public static bool CanEditObject() => UserSession.CanEdit;
 
+        /// <summary>True when the user may delete projects.</summary>
+        public static bool CanDeleteObject() => UserSession.CanEdit;
+
         /// <summary>A new, empty project.</summary>
         public static Project NewProject() => new Project();
 

@@ -72,6 +72,9 @@ namespace ProjectTracker.Library
         /// <summary>True when the user may edit resources.</summary>
         public static bool CanEditObject() => UserSession.CanEdit;
 
+        /// <summary>True when the user may delete resources.</summary>
+        public static bool CanDeleteObject() => UserSession.CanEdit;
+
         /// <summary>A new, empty resource.</summary>
         public static Resource NewResource() => new Resource();
 

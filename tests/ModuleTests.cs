@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using ProjectTracker.Library;
+using SCSFProjectTracker.ProjectModule;
+using SCSFProjectTracker.ProjectModule.Constants;
 using Xunit;
 
 namespace SCSFProjectTracker.Tests
@@ -21,6 +23,7 @@ namespace SCSFProjectTracker.Tests
         [Fact]
         public void NewProjectIsSavedAndOpenedOnceThroughTheSelectView()
         {
+            Assert.True(new ProjectActionCondition().CanExecute(ActionNames.NewProject, App.RootWorkItem, null, null));
             string name = "Project " + Guid.NewGuid();
             Press(NewProject(name), "CloseButton");
             Assert.Single(ProjectList.GetProjectList(name));

@@ -49,12 +49,12 @@ namespace SCSFProjectTracker.ProjectModule
                 case ActionNames.NewProject:
                     if (ProjectTracker.Library.Project.CanAddObject()) {
                         context.Commands["NewProjectCommand"].Status = CommandStatus.Enabled;
-                        return false;
+                        return true;
                     }
                     context.Commands["NewProjectCommand"].Status = CommandStatus.Disabled;
                     return false;
                 case ActionNames.DeleteProject:
-                    if (ProjectTracker.Library.Project.CanAddObject()) {
+                    if (ProjectTracker.Library.Project.CanDeleteObject()) {
                         context.Commands["DeleteProjectCommand"].Status = CommandStatus.Enabled;
                         return true;
                     }

@@ -48,7 +48,7 @@ namespace SCSFProjectTracker.ResourceModule
                     context.Commands["NewResourceCommand"].Status = CommandStatus.Disabled;
                     return false;
                 case ActionNames.DeleteResource:
-                    if (ProjectTracker.Library.Resource.CanAddObject()) {
+                    if (ProjectTracker.Library.Resource.CanDeleteObject()) {
                         context.Commands["DeleteResourceCommand"].Status = CommandStatus.Enabled;
                         return true;
                     }

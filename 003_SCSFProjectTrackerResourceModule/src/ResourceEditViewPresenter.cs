@@ -215,6 +215,7 @@ namespace SCSFProjectTracker.ResourceModule
                         ProjectTracker.Library.Resource clonedResource = _resource.Clone();
 
                         _resource = _projectTrackerService.SaveResource(clonedResource);
+                        _resource.PropertyChanged += Resource_PropertyChanged;
 
                         // The view is rebound only on request, because after a save _resource is a
                         // different object from the one bound.
