@@ -18,9 +18,9 @@ namespace SCSFProjectTracker.Infrastructure.Module
             base.Load();
 
             // Creating the controlled WorkItem under the root gives this module its own work area.
-            ControlledWorkItem<ModuleController> formsController = _rootWorkItem.WorkItems.AddNew<ControlledWorkItem<ModuleController>>();
+            ControlledWorkItem<ModuleController> workItem = _rootWorkItem.WorkItems.AddNew<ControlledWorkItem<ModuleController>>();
             // Run is called once per Load; registering a service type twice would fail.
-            formsController.Controller.Run();
+            workItem.Controller.Run();
         }
     }
 }
