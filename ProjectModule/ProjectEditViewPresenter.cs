@@ -189,10 +189,9 @@ namespace SCSFProjectTracker.ProjectModule
                 View.EndEdit();
                 // The service saves a clone. If the save throws, _project keeps its previous value
                 // because the assignment below never runs.
-                Project tempProject = (Project)_project.Clone();
                 // _project becomes whatever the service returns, which may be a new instance. A
                 // null result leaves the presenter without a project.
-                _project = _projectTrackerService.SaveProject(tempProject);
+                _project = _projectTrackerService.SaveProject(_project.Clone());
                 // Rebinding happens only for a non-null result and only when the caller asks for
                 // it. Otherwise the view stays bound to the object it had.
                 if (_project != null && rebind)

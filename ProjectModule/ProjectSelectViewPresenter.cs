@@ -60,14 +60,12 @@ namespace SCSFProjectTracker.ProjectModule
         {
             // Clear any earlier choice whenever a new list is fetched.
             this._projectId = Guid.Empty;
-            ProjectList pl = null;
-            pl = _projectTrackerService.GetProjectList(filter);
-            SortedBindingList<ProjectInfo> pi 
-                = new SortedBindingList<ProjectInfo>(pl);
+            SortedBindingList<ProjectInfo> sortedList
+                = new SortedBindingList<ProjectInfo>(_projectTrackerService.GetProjectList(filter));
             // Sort by the ProjectInfo Name property; the sorted list wraps the fetched list rather
             // than copying it.
-            pi.ApplySort("Name", ListSortDirection.Ascending);
-            return pi;
+            sortedList.ApplySort("Name", ListSortDirection.Ascending);
+            return sortedList;
         }
 
         /// <summary>

@@ -212,9 +212,7 @@ namespace SCSFProjectTracker.ResourceModule
                     {
                         // A clone is saved so a failed save leaves the bound original unchanged;
                         // _resource is replaced only when the save succeeds.
-                        ProjectTracker.Library.Resource clonedResource = _resource.Clone();
-
-                        _resource = _projectTrackerService.SaveResource(clonedResource);
+                        _resource = _projectTrackerService.SaveResource(_resource.Clone());
                         _resource.PropertyChanged += Resource_PropertyChanged;
 
                         // The view is rebound only on request, because after a save _resource is a
