@@ -160,7 +160,7 @@ namespace SCSFProjectTracker.ResourceModule
             _resource = resource;
             _resource.PropertyChanged += Resource_PropertyChanged;            
 
-            // Set up new image
+            // Set up the document menu item
             _documentToolStripMenuItem = new ToolStripMenuItem();
             _documentToolStripMenuItem.Text = _resource.FullName;
             _documentToolStripMenuItem.Click += ViewActivatedHandler;

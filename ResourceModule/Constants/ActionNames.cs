@@ -7,10 +7,10 @@ namespace SCSFProjectTracker.ResourceModule.Constants
     /// </summary>
     public class ActionNames
     {
+        public const string NewResource = "NewResource";
         /// <summary>
         /// Also used as the item key for the Edit menu entry in the work item.
         /// </summary>
-        public const string NewResource = "NewResource";
         public const string EditResource = "EditResource";
         public const string DeleteResource = "DeleteResource";
     }
